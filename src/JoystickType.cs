@@ -1,0 +1,9 @@
+/// <summary>
+/// Fixed has value 0, so it is the default for unset fields.
+/// </summary>
+public enum JoystickType
+{
+	Fixed,
+	Floating,
+	Dynamic
+}
