@@ -17,7 +17,7 @@ public class AlphaArms : MonoBehaviour
         {
             base.transform.localPosition = new Vector3(base.transform.localPosition.x, -4f, base.transform.localPosition.z);
             base.gameObject.GetComponent<Animator>().SetBool("AlphaArmsTriggered", true);
-            this.alphaBase.moveToPosition(this.alphaBase.player.position);
+            this.alphaBase.moveToPosition(this.alphaBase.player.transform.position);
             base.Invoke("reset", 0.1f);
         }
         // Damages any object with a HealthBarsystem, not only the player.

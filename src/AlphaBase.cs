@@ -171,7 +171,7 @@ public partial class AlphaBase : MonoBehaviour
         _rigidbody.AddForce( rdSpeed * Time.deltaTime * new Vector2(Mathf.Cos(playerAngle * Mathf.Deg2Rad), Mathf.Sin(playerAngle * Mathf.Deg2Rad)   ), ForceMode2D.Impulse);
         deccelerate = true;
         StartCoroutine(cameraShake(camera, cameraAmplitude, 0.5f, 0.5f, 0.15f));
-        audioManager.PlaySound("Rapid Dash", player.transform.position);
+        audioManager._Play("Rapid Dash");
     }
 
     void resetRapidDash()
@@ -340,13 +340,13 @@ public partial class AlphaBase : MonoBehaviour
 		                transform.position = loc.transform.position;
                         timer = 3;
                         _animator.SetTrigger("Show");
-                        audioManager.PlaySound("Teleport", player.transform.position);
+                        audioManager._Play("Teleport");
                         sprites.SetActive(true);
-                        // canAttack is cleared before the break, so the branch below always takes
-                        // the random pick, even after a successful match.
+                        // A location near the player stands; the random pick below is only for
+                        // when none is near.
                         canAttack = false;
                         teleporting = false;
-                        break;
+                        return;
 	            	}
             	}
 
@@ -360,7 +360,7 @@ public partial class AlphaBase : MonoBehaviour
 		                transform.position = loc1.transform.position;
                         timer = 3;
                         _animator.SetTrigger("Show");
-                        audioManager.PlaySound("Teleport", player.transform.position);
+                        audioManager._Play("Teleport");
                         sprites.SetActive(true);
                         canAttack = false;
                         teleporting = false;
@@ -435,7 +435,7 @@ public partial class AlphaBase : MonoBehaviour
         // The effect is spawned before this object is deactivated, which also stops its Update and
         // any coroutines it started.
         GameObject _deathEffect = Instantiate(deathEffect, transform.position, transform.rotation);
-        GameManager._gm._switchCam();
+        StateMachine.instance.alphaDeath();
         _rigidbody.simulated = false;
         gameObject.SetActive(false);
         _deathEffect.SetActive(true);

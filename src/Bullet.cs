@@ -68,9 +68,9 @@ public class Bullet : MonoBehaviour
             }
 		}
 
-        // kills is set to 0 in Awake and never raised here, so this branch is always taken and
-        // only Exploding hits take effect.
-        bool flag5 = this.kills <= 2;
+        // kills is set to 0 in Awake and never raised, so the else branch below handles every
+        // type.
+        bool flag5 = this.kills > 2;
         if (flag5)
         {
             bool flag6 = this.type == "Exploding";
@@ -203,7 +203,7 @@ public class Bullet : MonoBehaviour
             }
         }
 
-        bool flag5 = this.kills <= 2;
+        bool flag5 = this.kills > 2;
         if (flag5)
         {
             bool flag6 = this.type == "Exploding";

@@ -57,7 +57,7 @@ public class EnemyB : MonoBehaviour
         //Player is attacked by explosion
         if(Vector2.Distance(transform.position, player.transform.position) < blastRadius)
         {
-            player.GetComponent<Player>().TakeDamage(damage);
+            player.GetComponent<PlayerBase>().takeDamage(damage);
             // The knockback grows with distance: the offset is not normalized, so at 2 units away
             // with force 10 the push is 20.
             player.GetComponent<Rigidbody2D>().AddForce((player.transform.position - gameObject.transform.position) * force);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 using Pathfinding;
 
-public class EnemyBase : MonoBehaviour
+public class EnemyBase : MonoBehaviour, HealthBarsystem
 {
     [Header("Stats")]
     public float health = 50;
@@ -51,7 +51,7 @@ public class EnemyBase : MonoBehaviour
     void Start()
     {      
              
-        player = FindObjectOfType<PlayerMovement>().gameObject;
+        player = FindObjectOfType<PlayerBase>().gameObject;
 
         aip = GetComponent<AIPath>();
 
@@ -72,7 +72,7 @@ public class EnemyBase : MonoBehaviour
             g.AddComponent<ObsClone>();
         }
 
-        audioManager = AudioManager.instance;
+        audioManager = FindObjectOfType<AudioManager>();
         if(audioManager == null){
             Debug.LogError("No AudioManager found.");
         }
@@ -227,6 +227,11 @@ public class EnemyBase : MonoBehaviour
         }
     }
 
+    public void damage(float _damage){
+
+        takeDamage(_damage);
+    }
+
     /// <summary>
     /// Hides the assist points one by one, waiting confuseDelay before the first and 0.2 s longer
     /// before each later one.
@@ -284,7 +289,7 @@ public class EnemyBase : MonoBehaviour
             Destroy(gameObject);
         }
 
-        audioManager.playSFX("Scientist_Death",false,10,0.5f,1f,1f);
+        audioManager._Play("Scientist_Death");
 
         return;
         

@@ -17,9 +17,10 @@ public class EnemyC : MonoBehaviour
     GameObject player;
     Animator _animator;
     [SerializeField] AIPath aIPath;
-    bool canAttack;
+    bool canAttack = true;
     [HideInInspector] public bool canAssist;
     [HideInInspector] public bool aware;
+    [HideInInspector] public Transform target;
         
     public float _endReachedDistance;
     /// <summary>
@@ -29,7 +30,10 @@ public class EnemyC : MonoBehaviour
     void Start()
     {
         _endReachedDistance = aIPath.endReachedDistance;
-        if(GameObject.FindWithTag("Player")){
+        // A helper spawned by an ally aims at the target it was given.
+        if(target){
+            player = target.gameObject;
+        } else if(GameObject.FindWithTag("Player")){
             player = GameObject.FindWithTag("Player");
         } else {
             Debug.LogError("No gameObject with tag:\"Player\" in scene.");
@@ -49,7 +53,7 @@ public class EnemyC : MonoBehaviour
     }
 
     /// <summary>
-    /// canAttack starts false, so the first shot happens only after something calls enableAttack.
+    /// canAttack starts true, so the first shot comes as soon as the enemy is aware.
     /// </summary>
     void Update()
     {

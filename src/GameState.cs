@@ -8,5 +8,7 @@ public enum GameState
 	Setup,
 	Battle,
 	GameOver,
-	Victory
+	Victory,
+	Tutorial,
+	Revive
 }

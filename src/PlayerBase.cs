@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Cinemachine;
 
-public class PlayerBase : MonoBehaviour
+public class PlayerBase : MonoBehaviour, HealthBarsystem
 {
     [Header("Stats")]
     public float health;
@@ -83,11 +83,11 @@ public class PlayerBase : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.Q))
         {
-            _resetDash.resetSlider();
+            _resetDash.reset();
             _dash();
             // Cancels any pending hide so the controls stay visible for 2 seconds after each dash.
             CancelInvoke("hideControls");
-            invokeLibrary.instance.invoke(gameObject, "hideControls", 2);
+            Invoke("hideControls", 2);
         }
 
         if (Input.GetKey(KeyCode.Z) && webbedMode == false)
@@ -97,10 +97,10 @@ public class PlayerBase : MonoBehaviour
 
         if (Input.GetKeyDown(KeyCode.LeftShift) && webbedMode == false)
         {
-            _resetDash.resetSlider();
+            _resetDash.reset();
             _dash();
             CancelInvoke("hideControls");
-            invokeLibrary.instance.invoke(gameObject, "hideControls", 2);
+            Invoke("hideControls", 2);
         }
 
         // The death branch runs every frame that health is zero or below, but death() deactivates
@@ -122,10 +122,10 @@ public class PlayerBase : MonoBehaviour
                 hideControls();
             }
 
-            _resetDash.resetSlider();
+            _resetDash.reset();
             _dash();
             CancelInvoke("hideControls");
-            invokeLibrary.instance.invoke(gameObject, "hideControls", 2);
+            Invoke("hideControls", 2);
         }
 
         // Fires the joystick click once the timer is between 1 and 2 seconds, or again while a
@@ -196,19 +196,19 @@ public class PlayerBase : MonoBehaviour
         {
             // Runs at dash speed while Left Shift is held or while a dash is active; while webbed,
             // only an active dash reaches this branch.
-            _rigidbody.MovePosition(_rigidbody.position + movement * (speed + dashSpeed) * Time.fixedDeltaTime);
+            _rigidbody.MovePosition(_rigidbody.position + (Vector2)(movement * (speed + dashSpeed) * Time.fixedDeltaTime));
         }
         else if (webbedMode == false)
         {
-            _rigidbody.MovePosition(_rigidbody.position + movement * speed * Time.fixedDeltaTime);
+            _rigidbody.MovePosition(_rigidbody.position + (Vector2)(movement * speed * Time.fixedDeltaTime));
         }
         else if (webbedMode && movement.magnitude != 0)
         {
             // Each webbed step moves once at half speed and then freezes input for one second, so
             // webbed movement comes in short hops.
-            _rigidbody.MovePosition(_rigidbody.position + movement * halfSpeed * Time.fixedDeltaTime);
+            _rigidbody.MovePosition(_rigidbody.position + (Vector2)(movement * halfSpeed * Time.fixedDeltaTime));
             stopMovement();
-            invokeLibrary.instance.invoke(gameObject, "allowMovement", 1);
+            Invoke("allowMovement", 1);
 
         }
     }
@@ -235,7 +235,7 @@ public class PlayerBase : MonoBehaviour
         webbedMode = false;
         _web.SetActive(false);
         _webEffect.SetActive(false);
-        invokeLibrary.instance.invoke(gameObject, "allowMovement", .25f);
+        Invoke("allowMovement", .25f);
     }
 
     //Skip the serial method cause you cant invoke that
@@ -279,9 +279,8 @@ public class PlayerBase : MonoBehaviour
                 if (_enemy.gameObject.tag == "Enemy")
                 {
 
-                    // Each Enemy-tagged collider must also carry baseLibraryCall, or this call
-                    // fails.
-                    _enemy.GetComponent<baseLibraryCall>().takeDamage(5);
+                    // Each Enemy-tagged collider must also carry EnemyBase, or this call fails.
+                    _enemy.GetComponent<EnemyBase>().takeDamage(5);
                 }
             }
         }
@@ -296,6 +295,11 @@ public class PlayerBase : MonoBehaviour
         health -= _damage;
     }
 
+    public void damage(float _damage)
+    {
+        takeDamage(_damage);
+    }
+
     public void swtichHealthCheck()
     {
 
@@ -307,7 +311,7 @@ public class PlayerBase : MonoBehaviour
 
         _joystick.loseTouch();
         _joystick.joystickHandle.anchoredPosition = Vector2.zero;
-        invokeLibrary.instance.invoke(gameObject, "deathSFX", 2f);
+        Invoke("deathSFX", 2f);
         // Deactivating the object also stops its coroutines, including the camera shake and any
         // running dash.
         gameObject.SetActive(false);
@@ -315,8 +319,8 @@ public class PlayerBase : MonoBehaviour
 
     public void deathSFX()
     {
-        audioManager.Play("Hurt1");
-        audioManager.Play("RobotDie");
+        audioManager._Play("Hurt1");
+        audioManager._Play("RobotDie");
     }
 
     //Reviving player
@@ -368,14 +372,12 @@ public class PlayerBase : MonoBehaviour
     //Game Managment Methods
     public void _pause()
     {
-        FindObjectOfType<GameManager>().paused = true;
-        FindObjectOfType<GameManager>().pause(true);
+        StateMachine.instance.pause();
     }
 
     public void _resume()
     {
-        FindObjectOfType<GameManager>().paused = false;
-        FindObjectOfType<GameManager>().pause(false);
+        StateMachine.instance.resume();
     }
 
     public void switching()
@@ -384,7 +386,7 @@ public class PlayerBase : MonoBehaviour
 
     public void initiateSFX()
     {
-        audioManager.Play("RobotTalk");
+        audioManager._Play("RobotTalk");
     }
 
 

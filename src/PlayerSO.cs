@@ -23,6 +23,8 @@ public class PlayerSO : ScriptableObject
 	[TextArea]
 	public string description;
 
+	public string shortDesc;
+
 	public int cost;
 
 	public Sprite loadoutSprite;
@@ -42,4 +44,32 @@ public class PlayerSO : ScriptableObject
 	public GameObject homePrefab;
 
 	public GameObject shopPrefab;
+
+	[Header("Shop")]
+	public bool equipped;
+
+	public bool secondaryEquipped;
+
+	public bool locked;
+
+	public bool trial;
+
+	public bool trialUsed;
+
+	public float trialReset;
+
+	/// <summary>
+	/// The robot's index in ResourceManager.robots, which the save file keeps.
+	/// </summary>
+	public int purchaseNo;
+
+	public bool bought
+	{
+		get { return ResourceManager.instance.boughtC.Contains(this); }
+	}
+
+	public bool boughtNotE
+	{
+		get { return bought && !equipped; }
+	}
 }

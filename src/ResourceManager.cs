@@ -33,7 +33,8 @@ public class ResourceManager : MonoBehaviour
 
   private void Awake()
   {
-
+    _instance = this;
+    loadData();
   }
 
   /// <summary>
@@ -61,9 +62,20 @@ public class ResourceManager : MonoBehaviour
 
   public void saveData()
   {
+    GetComponent<SaveSystem>().saveData(this);
   }
   public void loadData()
   {
+    // A save that can't be read leaves canLoad false, so quitting won't overwrite it.
+    try
+    {
+      GetComponent<SaveSystem>().loadData(this);
+    }
+    catch (Exception e)
+    {
+      canLoad = false;
+      Debug.LogError("Couldn't load save: " + e.Message);
+    }
   }
 
   public void currencyReward(int increment)

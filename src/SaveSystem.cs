@@ -32,10 +32,10 @@ public class SaveSystem : MonoBehaviour
                 // first bought robot.
                 if (resources.boughtC[i] == resources.equippedC)
                     data.equippedC = i;
-                // Stores each robot as an offset from the last entry of robots, by purchaseNo,
-                // rather than as a direct reference, because JsonUtility cannot write
-                // ScriptableObject references as plain ids.
-                data.boughtC[i] = resources.robots[resources.robots.Length - 1].purchaseNo - resources.boughtC[i].purchaseNo;
+                // Stores each robot as its purchaseNo, its index in robots, rather than as a
+                // direct reference, because JsonUtility cannot write ScriptableObject references
+                // as plain ids.
+                data.boughtC[i] = resources.boughtC[i].purchaseNo;
             }
             data.levelData = resources.levelData;
             data.oldPrimary = resources.oldPrimary;

@@ -89,7 +89,7 @@ public class ShopManager : MonoBehaviour
                 index = 0;
         }
         updateUI();
-        Instantiate(characters[index].model, characterPosG);
+        animator = Instantiate(characters[index].shopPrefab, characterPosG).GetComponent<Animator>();
     }
 
     private void Update()
@@ -107,14 +107,14 @@ public class ShopManager : MonoBehaviour
 
     public void updateUI()
     {
-        _name.text = characters[index].description + " " + characters[index].Name;
+        _name.text = characters[index].description + " " + characters[index]._name;
         description.text = characters[index].shortDesc;
         coins.text = $"{ResourceManager.instance.currency}";
-        cost.text = "" + characters[index].Cost;
+        cost.text = "" + characters[index].cost;
 
         equipButton.SetActive(characters[index].boughtNotE);
         equipPanel.SetActive(characters[index].boughtNotE);
-        buyButton.SetActive(characters[index].Cost > 0 && !characters[index].bought);
+        buyButton.SetActive(characters[index].cost > 0 && !characters[index].bought);
 
 #pragma warning disable CS0252 // Possible unintended reference comparison; left hand side needs cast
         // robots[0] never offers a trial; the comparison is by reference, which is why the CS0252
@@ -155,9 +155,9 @@ public class ShopManager : MonoBehaviour
 
         // The 0.1 added to both sides keeps a zero maximum from dividing by zero; for example,
         // speed 4 against a max of 9.9 fills (4.1 / 10) = 0.41 of the bar.
-        speed.fillAmount = (characters[index].maxSpeed + 0.1f) / (maxSpeed + 0.1f);
-        damage.fillAmount = (characters[index].maxDamage + 0.1f) / (maxDamage + 0.1f);
-        health.fillAmount = (characters[index].maxHealth + 0.1f) / (maxHealth + 0.1f);
+        speed.fillAmount = (characters[index].speed + 0.1f) / (maxSpeed + 0.1f);
+        damage.fillAmount = (characters[index].damage + 0.1f) / (maxDamage + 0.1f);
+        health.fillAmount = (characters[index].health + 0.1f) / (maxHealth + 0.1f);
 
 
         // Hides the arrow at each end so index stays within characters.
@@ -236,9 +236,9 @@ public class ShopManager : MonoBehaviour
     public void buy()
     {
         // A cost equal to the balance is allowed and leaves zero coins.
-        if (ResourceManager.instance.currency >= characters[index].Cost)
+        if (ResourceManager.instance.currency >= characters[index].cost)
         {
-            ResourceManager.instance.currency -= characters[index].Cost;
+            ResourceManager.instance.currency -= characters[index].cost;
             ResourceManager.instance.boughtC.Add(characters[index]);
             ResourceManager.instance.saveData();
             updateUI();

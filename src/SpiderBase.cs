@@ -6,7 +6,7 @@ using UnityEngine;
 /// Spider that damages the player when it stays close, fades when near obstacles, flees while
 /// confused and can be killed.
 /// </summary>
-public class SpiderBase : MonoBehaviour
+public class SpiderBase : MonoBehaviour, HealthBarsystem
 {
     [Header("Stats")]
     [SerializeField]
@@ -126,7 +126,7 @@ public class SpiderBase : MonoBehaviour
 
         if (canOC)
         {
-            player.GetComponent<CoreMechanics>().takeDamage(15);
+            player.GetComponent<PlayerBase>().takeDamage(15);
 
             GameObject newAcid = Instantiate(acid);
 
@@ -155,8 +155,13 @@ public class SpiderBase : MonoBehaviour
         }
         else
         {
-            audioManager.playSew("Hurt");
+            audioManager._Play("Hurt");
         }
+    }
+
+    public void damage(float _damage)
+    {
+        takeDamage(_damage);
     }
 
     private void death()
@@ -166,8 +171,8 @@ public class SpiderBase : MonoBehaviour
         // Stops pending obstruction checks so a dying spider deals no more damage.
         StopAllCoroutines();
 
-        audioManager.stopSew("Patrol");
-        audioManager.playSew("Die");
+        audioManager._Stop("Patrol");
+        audioManager._Play("Die");
 
         GameObject _deathEffect = Instantiate(deathEffect);
         _deathEffect.transform.position = transform.position;

@@ -266,6 +266,7 @@ public class StateMachine : MonoBehaviour
         if (!SceneEntityTracking._hasEntered)
         {
             _initialCompletion = AchievementController._challengeCompletion;
+            SceneEntityTracking._hasEntered = true;
         }
         
         GameObject[] array = robots;
@@ -274,6 +275,7 @@ public class StateMachine : MonoBehaviour
             array[i].SetActive(false);
         }
         switchRobots();
+        StartCoroutine(resetSwitch());
     }
 
     private void Update()
@@ -339,6 +341,7 @@ public class StateMachine : MonoBehaviour
         }
         else if (state == GameState.Tutorial)
         {
+            canExitTutorial = true;
             GameObject[] array = triggers;
             for (int i = 0; i < array.Length; i++)
             {
@@ -349,7 +352,7 @@ public class StateMachine : MonoBehaviour
         {
             // Enemies already in the scene are pushed into battle before input and time are
             // restored.
-            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("enemy"))
+            foreach (GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
             {
                 enemy.GetComponent<EnemyStateHandler>().UpdateEnemyState(EnemyState.Battle);
             }
@@ -529,8 +532,8 @@ public class StateMachine : MonoBehaviour
         gameOverPanel.SetActive(false);
         pauseCanvas.SetActive(false);
         _joystick.SetActive(false);
-        audioManager.Play("gameover");
-        audioManager.Stop(_song);
+        audioManager._Play("gameover");
+        audioManager._Stop(_song);
     }
 
     private void gameOverFunction()
@@ -546,6 +549,9 @@ public class StateMachine : MonoBehaviour
 
     public void revive()
     {
+        player.GetComponent<PlayerBase>().revive();
+        revivePanel.SetActive(false);
+        UpdateGameState(GameState.Battle);
     }
 
     private void pauseFunction()
@@ -746,6 +752,8 @@ public class StateMachine : MonoBehaviour
 
     public void triggerDeath()
     {
+        deadTriggers++;
+        nextWave();
     }
 
     public void checkHP(float prevhp, float hp, float maxhp)
@@ -777,7 +785,7 @@ public class StateMachine : MonoBehaviour
         // Counts enemies still patrolling before forcing every enemy into battle; with none
         // patrolling the wave points are reset at once.
         noEnemy = 0;
-        foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("enemy"))
+        foreach (GameObject gameObject in GameObject.FindGameObjectsWithTag("Enemy"))
         {
             if (gameObject.GetComponent<EnemyStateHandler>().state == EnemyState.Patrol)
             {
@@ -947,6 +955,8 @@ public class StateMachine : MonoBehaviour
 
     public void addAchievements(int _achievement)
     {
+        reward += _achievement;
+        rewardText.text = reward.ToString();
     }
 
     public void resetChallenges()

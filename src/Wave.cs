@@ -10,4 +10,6 @@ public class Wave
 	public GameObject[] enemies;
 
 	public Transform[] points;
+
+	public GameObject pointParent;
 }

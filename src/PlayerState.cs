@@ -1,0 +1,8 @@
+/// <summary>
+/// Alive has value 0, so a robot starts alive.
+/// </summary>
+public enum PlayerState
+{
+	Alive,
+	Dead
+}
