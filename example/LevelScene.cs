@@ -39,7 +39,6 @@ public class LevelScene : SceneBuilder
         BuildPlayer(ui);
         BuildJoystick(ui);
         enemies = new[] { Enemy("Enemy0", new Vector3(4, 0, 0)), Enemy("Enemy1", new Vector3(-4, 0, 0), true), Enemy("Enemy2", new Vector3(4, 2, 0)), Enemy("Enemy3", new Vector3(-4, 2, 0), true) };
-        foreach (GameObject enemy in enemies) enemy.SetActive(false);
 
         GameObject machineObject = Make("StateMachine");
         machine = Add<StateMachine>(machineObject, "_level", level, "enemies", enemies, "player", player, "_joystick", joystick.gameObject,
@@ -106,11 +105,12 @@ public class LevelScene : SceneBuilder
         Engine.Set(robot, "_joystick", joystick);
     }
 
-    // An enemy as its prefab holds it: a sprite, assist points under its second child, a death
-    // effect, then EnemyBase, its state, its path and its attack (EnemyA, or the EnemyC turret).
+    // An enemy as its prefab holds it, inactive until the level switches it on: a sprite, assist
+    // points under its second child, a death effect, then EnemyBase, its state, its path and its
+    // attack (EnemyA, or the EnemyC turret).
     public GameObject Enemy(string name, Vector3 position, bool turret = false, bool prefab = false)
     {
-        GameObject enemy = prefab ? Engine.Prefab(name) : Make(name, enemyParent);
+        GameObject enemy = prefab ? Engine.Prefab(name) : Make(name, enemyParent, false);
         enemy.tag = "Enemy";
         enemy.layer = LayerMask.NameToLayer("Enemy");
         enemy.transform.position = position;
