@@ -195,6 +195,21 @@ public class LevelFlowTests : SceneTest
     }
 
     [Fact]
+    public void AReloadedLevelComparesAgainstTheFirstEntrysSnapshot()
+    {
+        new LevelScene();
+        Engine.Step();
+        AchievementController._level0Stars[0] = 1;
+        AchievementController._challengeCompletion = new int[36];
+        AchievementController._challengeCompletion[0] = 1;
+        Engine.Reset();
+        LevelScene reloaded = Battle();
+        reloaded.machine.UpdateGameState(GameState.GameOver);
+        Engine.Run(1.6f);
+        Assert.Equal(0, AchievementController._previousCompletion[0]);
+    }
+
+    [Fact]
     public void AchievementTiersFollowTheMarkersAndNeedNewStarsForVictory()
     {
         LevelScene scene = Battle();
