@@ -1,7 +1,6 @@
 // The level scene as the engine would load it, built in code: the StateMachine and the objects it
 // is given, the player robot with its weapon, the joystick, the level's enemies and two waves with
-// their trigger points. Objects are built inside an inactive root, given their fields, then woken
-// together, as a scene load does.
+// their trigger points.
 using Cinemachine;
 using Pathfinding;
 using UnityEngine;
@@ -60,7 +59,7 @@ public class LevelScene : SceneBuilder
         objects["pauseButton"].AddComponent<Button>();
         Add<AchievementController>(Make("Achievements"), "singleShotReward", new[] { 10, 20, 30 }, "levelText", MakeText("levelText", ui),
             "rewardText", MakeText("achievementReward", ui));
-        root.SetActive(true);
+        Load();
     }
 
     public static Sound[] Sounds(params string[] names)
@@ -78,6 +77,7 @@ public class LevelScene : SceneBuilder
         player.AddComponent<Rigidbody2D>().gravityScale = 0f;
         player.AddComponent<Animator>();
         player.AddComponent<CircleCollider2D>();
+        Make("PlayerPinpoint", player.transform).AddComponent<CircleCollider2D>();
         player.AddComponent<SpriteRenderer>().sortingLayerID = SortingLayer.NameToID("Floor");
         Add<AudioManager>(player, "sounds", Sounds("Hurt1", "RobotDie", "RobotTalk", "Step1", "Step2"));
         player.AddComponent<EventHandler>();

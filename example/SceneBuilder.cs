@@ -1,5 +1,5 @@
 // What a scene file gives the engine, done in code: objects built under an inactive root, kept by
-// name, their fields set, then woken together when the root is activated.
+// name, their fields set, then woken together by Load, which leaves them at the scene's top level.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -8,6 +8,7 @@ public class SceneBuilder
 {
     public readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
     public readonly GameObject root = new GameObject("Scene");
+    private bool loaded;
 
     public SceneBuilder() { root.SetActive(false); }
 
@@ -20,10 +21,18 @@ public class SceneBuilder
     {
         var go = new GameObject(name);
         go.SetActive(false);
-        go.transform.SetParent(parent ?? root.transform, false);
+        go.transform.SetParent(parent ?? (loaded ? null : root.transform), false);
         go.SetActive(active);
         objects[name] = go;
         return go;
+    }
+
+    // Wakes every object built so far, as a scene load does, then takes them out of the root.
+    public void Load()
+    {
+        root.SetActive(true);
+        foreach (Transform child in root.transform) child.SetParent(null, false);
+        loaded = true;
     }
 
     public Text MakeText(string name, Transform parent = null) { return Make(name, parent).AddComponent<Text>(); }

@@ -43,6 +43,6 @@ public class ShopScene : SceneBuilder
         {
             Engine.Set(shop, name, Make(name, ui, false));
         }
-        root.SetActive(true);
+        Load();
     }
 }

@@ -126,7 +126,7 @@ public class ProgressTests : SceneTest
         var scene = new SceneBuilder();
         var audio = SceneBuilder.Add<AudioManager>(scene.Make("Audio"), "sounds", LevelScene.Sounds("Click", "BGM"));
         var menu = SceneBuilder.Add<MenuAudioManager>(scene.Make("MenuAudio"), "manager", audio);
-        scene.root.SetActive(true);
+        scene.Load();
         menu.playBgm();
         Assert.True(audio.sounds[1].source.isPlaying);
         Assert.False(audio.sounds[0].source.isPlaying);
@@ -322,7 +322,7 @@ public class ProgressTests : SceneTest
         var scene = new SceneBuilder();
         var lobby = SceneBuilder.Add<LevelLobbyManager>(scene.Make("LevelLobby"), "levelPanel", scene.Make("levelPanel", null, false),
             "homeBack", scene.Make("homeBack"), "levelBack", scene.Make("levelBack", null, false));
-        scene.root.SetActive(true);
+        scene.Load();
         Engine.Step();
         lobby.showLevelData(2);
         Assert.True(scene["levelPanel"].activeSelf && scene["levelBack"].activeSelf);
