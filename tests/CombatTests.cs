@@ -7,14 +7,7 @@ using Xunit;
 public class CombatTests : SceneTest
 {
     // Level 1 begun: enemies 2 (EnemyA at 4,2) and 3 (EnemyC at -4,2) are on; battle at 2 s.
-    private static LevelScene Level()
-    {
-        var s = new LevelScene(1);
-        Engine.Step();
-        s.machine.UpdateGameState(GameState.Setup);
-        Engine.Step();
-        return s;
-    }
+    private static LevelScene Level() { return Begin(1, 0.02f); }
 
     private static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
     private static float Health(GameObject enemy) => enemy.GetComponent<EnemyBase>().health;

@@ -6,16 +6,6 @@ using Xunit;
 
 public class LevelFlowTests : SceneTest
 {
-    // A level left from Home and played into its battle.
-    private static LevelScene Battle(int level = 1)
-    {
-        var scene = new LevelScene(level);
-        Engine.Step();
-        scene.machine.UpdateGameState(GameState.Setup);
-        Engine.Run(2.1f);
-        return scene;
-    }
-
     [Fact]
     public void StartingALevelSwitchesOnItsEnemiesAndEntersBattleAfterTwoSeconds()
     {
@@ -45,7 +35,7 @@ public class LevelFlowTests : SceneTest
         Assert.True(zero.enemies[0].activeSelf && zero.enemies[1].activeSelf);
         Assert.False(zero["primaryR"].activeSelf);
         Engine.Reset();
-        LevelScene two = Battle(2);
+        LevelScene two = Begin(2, 2.1f);
         Assert.Equal(GameState.Tutorial, two.machine.state);
         Assert.True(two["Trigger"].activeSelf);
     }
@@ -53,7 +43,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void PauseStopsTimeAndSwapsTheMapsUntilResumed()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         scene.machine.mapView();
         Assert.False(scene["map"].activeSelf);
         scene.machine.pause();
@@ -79,7 +69,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void HeldTouchZoomsTheCameraInAndReleaseZoomsItBack()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         Input.SetTouches(new Touch { phase = TouchPhase.Began });
         Engine.Step();
         Engine.Step();
@@ -95,7 +85,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void FirstDeathOffersReviveAndTheSecondEndsTheGame()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         scene.robot.takeDamage(150);
         Engine.Step();
         Assert.False(scene.player.activeSelf);
@@ -119,7 +109,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void VictoryTintsAStarPerLeadingDigitOfTheScore()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         scene.machine.score = 2750;
         scene.machine.UpdateGameState(GameState.Victory);
         Assert.True(scene["victoryCanvas"].activeSelf);
@@ -144,7 +134,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void SwitchingRobotsAfterTheCooldownSpawnsWaveZeroAndDeadTriggersBringTheNext()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         scene.machine.switchRobots();
         Assert.False(scene["switchCooldown"].activeSelf);
         Engine.Run(2f);
@@ -176,7 +166,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void GameOverWithNewStarsShowsVictoryAndTheSingleShotReward()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         AchievementController._level1Stars[2] = 1;
         scene["elimination"].SetActive(true);
         scene["dElimination"].SetActive(true);
@@ -203,7 +193,7 @@ public class LevelFlowTests : SceneTest
         AchievementController._challengeCompletion = new int[36];
         AchievementController._challengeCompletion[0] = 1;
         Engine.Reset();
-        LevelScene reloaded = Battle();
+        LevelScene reloaded = Begin(1, 2.1f);
         reloaded.machine.UpdateGameState(GameState.GameOver);
         Engine.Run(1.6f);
         Assert.Equal(0, AchievementController._previousCompletion[0]);
@@ -212,7 +202,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void AchievementTiersFollowTheMarkersAndNeedNewStarsForVictory()
     {
-        LevelScene scene = Battle();
+        LevelScene scene = Begin(1, 2.1f);
         scene["elimination"].SetActive(true);
         scene["dElimination"].SetActive(true);
         scene["tElimination"].SetActive(true);
@@ -232,7 +222,7 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void LeavingTheTutorialMovesToTheNextLevelOnce()
     {
-        LevelScene scene = Battle(2);
+        LevelScene scene = Begin(2, 2.1f);
         scene.machine.exitTutorial();
         Assert.Equal(1, PlayerPrefs.GetInt("Tut"));
         Assert.Equal(1, AchievementController._level0Stars[0]);

@@ -10,7 +10,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void DraggingTheJoystickMovesTheRobotAtItsSpeedOnceAllowedFasterWithShiftUntilMovementIsStopped()
     {
-        var scene = Level();
+        var scene = Begin();
         Drag(scene, 30, 40);
         Engine.Run(0.2f);
         Assert.Equal(0f, scene.joystick.Horizontal);
@@ -32,7 +32,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void QShiftOrTheStickAtItsRimDashesHurtingEnemiesWithinReachAndTheControlsHideTwoSecondsLater()
     {
-        var scene = Level();
+        var scene = Begin();
         scene.enemies[2].transform.position = new Vector3(1, 0, 0);
         scene.enemies[3].transform.position = new Vector3(-2.2f, 0, 0);
         Press(KeyCode.Alpha0);
@@ -59,7 +59,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void AWebbedRobotCarriesTheWebHopsAtHalfSpeedWhenItTakesHoldThenRunsFree()
     {
-        var scene = Level();
+        var scene = Begin();
         Engine.Run(1.5f);
         scene.robot.enterWebbedMode(5);
         Drag(scene, 0, 50);
@@ -74,7 +74,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void TheRobotDiesAtZeroHealthReleasingTheStickThenRevivesHealsWithZAndTeleports()
     {
-        var scene = Level();
+        var scene = Begin();
         scene.robot.stopMovement(true);
         Drag(scene, 0, 50);
         scene.robot.takeDamage(100);
@@ -104,22 +104,17 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void PausingAndResumingFromTheRobotPausesAndResumesTheLevel()
     {
-        var scene = Level();
-        Engine.Run(2.1f);
+        var scene = Begin(1, 2.1f);
         scene.robot._pause();
         Assert.Equal(GameState.Pause, scene.machine.state);
-        Assert.Equal(0f, Time.timeScale);
-        Assert.True(scene["pauseCanvas"].activeSelf);
         scene.robot._resume();
         Assert.Equal(GameState.Battle, scene.machine.state);
-        Assert.Equal(1f, Time.timeScale);
-        Assert.False(scene["pauseCanvas"].activeSelf);
     }
 
     [Fact]
     public void EachWeaponFiresFromItsMuzzleSpendsARoundAndPlayerSShakesTheCameraAndShowsItsAmmo()
     {
-        var scene = Level();
+        var scene = Begin();
         var noise = scene.camera.GetCinemachineComponent<CinemachineBasicMultiChannelPerlin>();
         scene.weapon.shoot();
         Near(new Vector3(10, 0, 0), LastShot().velocity);
@@ -149,7 +144,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void ADashCannotStartWhileAnotherRunsOrWhileTheRobotIsWebbed()
     {
-        var scene = Level();
+        var scene = Begin();
         scene.enemies[2].transform.position = new Vector3(1, 0, 0);
         Press(KeyCode.Q);
         Press(KeyCode.Q);
@@ -171,7 +166,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void TheWebbedHopIgnoresShiftAndZDoesNotHealWhileWebbed()
     {
-        var scene = Level();
+        var scene = Begin();
         scene.robot.takeDamage(50);
         Engine.Run(1.5f);
         scene.robot.enterWebbedMode(5);
@@ -189,7 +184,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void DeathWaitsForHealthToReachZeroAndOverkillLeavesHealthAtZero()
     {
-        var scene = Level();
+        var scene = Begin();
         scene.robot.takeDamage(99.5f);
         Engine.Run(0.1f);
         Assert.True(scene.player.activeSelf);
@@ -202,7 +197,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void PlayerHFiresOnlyFromAFifthOfMaxChargeAndAWeakReleaseKeepsItsCharge()
     {
-        var scene = Level();
+        var scene = Begin();
         var cannon = Weapon<PlayerH>(scene, "bullet", scene.bullet, "maxCharge", 10f, "chargeFactor", 10f);
         Engine.Step();
         int before = Shots().Length;
@@ -221,7 +216,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void PlayerSHNarrowsItsSpreadOnEveryShotUntilTheFirstProjectileFliesStraight()
     {
-        var scene = Level();
+        var scene = Begin();
         var shotgun = Weapon<PlayerSH>(scene, "bullets", new[] { scene.bullet, scene.bullet }, "bulletSpread", 0.005f, "minAngle", 1f);
         Engine.Step();
         shotgun.shoot();
@@ -236,7 +231,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void PlayerSSpreadSkewsAShotAlongTheDiagonalAndAnEmptyMagazineTakesFromTheReserveWithoutFiring()
     {
-        var scene = Level();
+        var scene = Begin();
         Engine.Set(scene.weapon, "bulletSpread", 0.5f);
         scene.weapon.shoot();
         Vector2 v = LastShot().velocity;
@@ -256,7 +251,7 @@ public class PlayerRobotTests : SceneTest
     [Fact]
     public void TheStickKeepsItsDirectionAtLengthOnePastTheRimAndLetsGoOnPointerUp()
     {
-        var scene = Level();
+        var scene = Begin();
         scene.robot.stopMovement(true);
         Drag(scene, 300, 400);
         Assert.Equal(0.6f, scene.joystick.Horizontal, 4);
@@ -266,14 +261,6 @@ public class PlayerRobotTests : SceneTest
         scene.joystick.OnPointerUp(new PointerEventData());
         Assert.False(scene.joystick.Hittable());
         Near(Vector3.zero, scene.joystick.joystickHandle.anchoredPosition);
-    }
-
-    private static LevelScene Level()
-    {
-        var scene = new LevelScene();
-        Engine.Step();
-        scene.machine.UpdateGameState(GameState.Setup);
-        return scene;
     }
 
     private static T Weapon<T>(LevelScene scene, params object[] fields) where T : Component

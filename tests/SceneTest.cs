@@ -27,6 +27,16 @@ public abstract class SceneTest
         AchievementController._previousCompletion = new int[36];
     }
 
+    // A level scene left from Home and played on for the given seconds (2.1 reach its battle).
+    protected static LevelScene Begin(int level = 1, float seconds = 0f)
+    {
+        var scene = new LevelScene(level);
+        Engine.Step();
+        scene.machine.UpdateGameState(GameState.Setup);
+        Engine.Run(seconds);
+        return scene;
+    }
+
     // Sends a hit from the engine: a collision with, or a trigger entered by, that collider.
     protected static void Hit(GameObject target, Collider2D other, bool trigger = false)
     {
