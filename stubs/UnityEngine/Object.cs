@@ -138,7 +138,7 @@ namespace UnityEngine
 
         internal static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) return false;
+            if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
