@@ -25,7 +25,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Behaviour
     {
-        public Sprite sprite;
         public Color color = Color.white;
         public int sortingLayerID;
     }

@@ -74,17 +74,10 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        // Copies a hierarchy (or a ScriptableObject) with its serialized fields; references into the
-        // copied hierarchy are pointed at the copies.
+        // Copies a hierarchy with its serialized fields; references into the copied hierarchy are
+        // pointed at the copies.
         private static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
         {
-            if (original is ScriptableObject so)
-            {
-                var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-                CopyFields(so, copy, new Dictionary<Object, Object>());
-                copy.name = so.name + "(Clone)";
-                return (T)(Object)copy;
-            }
             GameObject source = original is Component c ? c.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             GameObject clone = CloneHierarchy(source, map);
@@ -113,7 +106,6 @@ namespace UnityEngine
             {
                 go.MakeRectTransform();
                 ((RectTransform)go.transform).anchoredPosition = rect.anchoredPosition;
-                ((RectTransform)go.transform).sizeDelta = rect.sizeDelta;
             }
             go.transform.localPosition = source.transform.localPosition;
             go.transform.localRotation = source.transform.localRotation;

@@ -127,10 +127,6 @@ namespace UnityEngine
         public Collider2D collider;
         public Vector2 point;
         public float distance;
-
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
-
-        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
 
     public static class Physics2D
