@@ -42,32 +42,6 @@ public class Bullet : MonoBehaviour
     private void OnCollisionEnter2D(Collision2D collision)
     {
         Debug.Log("im bullet killed " + collision.gameObject.name);
-        // This Piercing branch runs before the kills check and again in the else branch below, so
-        // a Piercing hit can deal damage twice and spawn the effect several times.
-        bool flag = this.type == "Piercing";
-		if (flag)
-		{
-            UnityEngine.Object.Destroy(base.gameObject);
-            Collider2D component = collision.gameObject.GetComponent<Collider2D>();
-            bool flag2 = collision.gameObject.GetComponent<HealthBarsystem>() != null;
-            if (flag2)
-            {
-                collision.gameObject.GetComponent<HealthBarsystem>().damage(this.damage);
-            }
-            Collider2D component2 = collision.gameObject.GetComponent<Collider2D>();
-            bool flag3 = component != null;
-            if (flag3)
-            {
-                UnityEngine.Object.Instantiate<GameObject>(this.effect, base.transform.position, Quaternion.identity);
-            }
-
-            bool flag4 = component2 != null;
-            if (flag4)
-            {
-                UnityEngine.Object.Instantiate<GameObject>(this.effect, base.transform.position, Quaternion.identity);
-            }
-		}
-
         // kills is set to 0 in Awake and never raised, so the else branch below handles every
         // type.
         bool flag5 = this.kills > 2;
@@ -179,30 +153,6 @@ public class Bullet : MonoBehaviour
     private void OnTriggerEnter2D(Collider2D collision)
     {
         Debug.Log("im bullet killed " + collision.gameObject.name);
-        bool flag = this.type == "Piercing";
-        if (flag)
-        {
-            UnityEngine.Object.Destroy(base.gameObject);
-            Collider2D component = collision.gameObject.GetComponent<Collider2D>();
-            bool flag2 = collision.gameObject.GetComponent<HealthBarsystem>() != null;
-            if (flag2)
-            {
-                collision.gameObject.GetComponent<HealthBarsystem>().damage(this.damage);
-            }
-            Collider2D component2 = collision.gameObject.GetComponent<Collider2D>();
-            bool flag3 = component != null;
-            if (flag3)
-            {
-                UnityEngine.Object.Instantiate<GameObject>(this.effect, base.transform.position, Quaternion.identity);
-            }
-
-            bool flag4 = component2 != null;
-            if (flag4)
-            {
-                UnityEngine.Object.Instantiate<GameObject>(this.effect, base.transform.position, Quaternion.identity);
-            }
-        }
-
         bool flag5 = this.kills > 2;
         if (flag5)
         {

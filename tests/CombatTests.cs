@@ -262,13 +262,14 @@ public class CombatTests : SceneTest
         GameObject air = Shot("Air");
         Assert.Equal(0f, air.GetComponent<Rigidbody2D>().gravityScale);
         Hit(air, Col(a)); // any other type hits without effect
-        Hit(Shot("Piercing"), Col(a)); // its first branch and its own both damage
+        Hit(Shot("Piercing"), Col(a)); // damaged once, one effect
         Engine.Step();
         Assert.True(air != null);
-        Assert.Equal(30f, Health(a));
+        Assert.Equal(40f, Health(a));
+        Assert.Equal(1, Count("HitEffect(Clone)"));
 
         Hit(Shot("Exploding"), Col(a)); // the target, then all on enemyLayer within 10
-        Assert.Equal(10f, Health(a));
+        Assert.Equal(20f, Health(a));
         Assert.Equal(40f, Health(b));
         Assert.Equal(100f, s.robot.health);
 
@@ -280,6 +281,8 @@ public class CombatTests : SceneTest
         GameObject arm = s.Make("Arm"), spinning = Shot("Piercing");
         arm.tag = "AlphaArms";
         Hit(spinning, arm.AddComponent<BoxCollider2D>(), true);
+        Engine.Step();
+        Assert.True(spinning != null);
         Assert.Equal(150f, spinning.GetComponent<Rigidbody2D>().angularVelocity);
     }
 
