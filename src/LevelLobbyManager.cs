@@ -65,6 +65,14 @@ public class LevelLobbyManager : MonoBehaviour
 
     private void configureData()
     {
+        levelNo.text = level.ToString();
+        Challenge[] challenges = ResourceManager.instance.levelData[level].challenges;
+        for (int i = 0; i < challenges.Length; i++)
+        {
+            challengeTexts[i].text = challenges[i].completion + "/" + challenges[i].requiredCompletion;
+            challengeRewards[i].text = challenges[i].reward.ToString();
+            challengeStars[i].SetActive(challenges[i].completion >= challenges[i].requiredCompletion);
+        }
     }
 
     public void SceneChanger(string _scene)
@@ -74,6 +82,10 @@ public class LevelLobbyManager : MonoBehaviour
 
     private void lockLevels()
     {
+        for (int i = 0; i < levelLocks.Length; i++)
+        {
+            levelLocks[i].SetActive(i > ResourceManager.instance.unlockedLevels);
+        }
     }
 
     public void loadLevel()

@@ -317,16 +317,32 @@ public class ProgressTests : SceneTest
     }
 
     [Fact]
-    public void LevelMenuBackClosesTheLevelPanelFirstThenLeavesForTheLevelMenu()
+    public void LevelMenuLocksLevelsShowsALevelsChallengesAndBackClosesThePanelFirst()
     {
         var scene = new SceneBuilder();
+        GameObject manager = scene.Make("ResourceManager");
+        manager.AddComponent<SaveSystem>();
+        Challenge met = new Challenge { completion = 3, requiredCompletion = 3, reward = 20 };
+        Challenge unmet = new Challenge { completion = 2, requiredCompletion = 5, reward = 50 };
+        SceneBuilder.Add<ResourceManager>(manager, "unlockedLevels", 1, "levelData", new[] { new LevelData(), new LevelData(),
+            new LevelData { challenges = new[] { unmet, met } } });
         var lobby = SceneBuilder.Add<LevelLobbyManager>(scene.Make("LevelLobby"), "levelPanel", scene.Make("levelPanel", null, false),
-            "homeBack", scene.Make("homeBack"), "levelBack", scene.Make("levelBack", null, false));
+            "homeBack", scene.Make("homeBack"), "levelBack", scene.Make("levelBack", null, false), "levelNo", scene.MakeText("levelNo"),
+            "levelLocks", new[] { scene.Make("lock0"), scene.Make("lock1"), scene.Make("lock2") },
+            "challengeTexts", new[] { scene.MakeText("text0"), scene.MakeText("text1") },
+            "challengeRewards", new[] { scene.MakeText("reward0"), scene.MakeText("reward1") },
+            "challengeStars", new[] { scene.Make("star0"), scene.Make("star1", null, false) });
         scene.Load();
         Engine.Step();
+        Assert.False(scene["lock1"].activeSelf); // levels up to the unlocked one are open
+        Assert.True(scene["lock2"].activeSelf);
         lobby.showLevelData(2);
         Assert.True(scene["levelPanel"].activeSelf && scene["levelBack"].activeSelf);
         Assert.False(scene["homeBack"].activeSelf);
+        Assert.Equal("2", scene.Text("levelNo"));
+        Assert.Equal("2/5 50 3/3 20", string.Join(" ", scene.Text("text0"), scene.Text("reward0"), scene.Text("text1"), scene.Text("reward1")));
+        Assert.False(scene["star0"].activeSelf);
+        Assert.True(scene["star1"].activeSelf);
         lobby.hideLevelData();
         Assert.False(scene["levelPanel"].activeSelf || scene["levelBack"].activeSelf);
         Assert.True(scene["homeBack"].activeSelf);
