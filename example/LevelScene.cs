@@ -34,7 +34,7 @@ public class LevelScene : SceneBuilder
         bullet.AddComponent<BoxCollider2D>();
         Add<Bullet>(bullet, "effect", effect, "damage", 10f, "type", "Normal", "clone", effect, "enemyLayer", (LayerMask)LayerMask.GetMask("Enemy"));
 
-        Add<AudioManager>(Make("Audio"), "sounds", Sounds("gameover", "Scientist_Death"));
+        Add<AudioManager>(Make("Audio"), "sounds", Sounds("gameover", "Scientist_Death", "BGM"));
         BuildPlayer(ui);
         BuildJoystick(ui);
         enemies = new[] { Enemy("Enemy0", new Vector3(4, 0, 0)), Enemy("Enemy1", new Vector3(-4, 0, 0), true), Enemy("Enemy2", new Vector3(4, 2, 0)), Enemy("Enemy3", new Vector3(-4, 2, 0), true) };

@@ -290,6 +290,7 @@ public class EnemyBase : MonoBehaviour, HealthBarsystem
         }
 
         audioManager._Play("Scientist_Death");
+        StateMachine.instance.enemyDead();
 
         return;
         

@@ -293,6 +293,7 @@ public class PlayerBase : MonoBehaviour, HealthBarsystem
     public void takeDamage(float _damage)
     {
         health -= _damage;
+        StateMachine.instance.checkHP(health + _damage, health, maxhealth);
     }
 
     public void damage(float _damage)
@@ -315,6 +316,7 @@ public class PlayerBase : MonoBehaviour, HealthBarsystem
         // Deactivating the object also stops its coroutines, including the camera shake and any
         // running dash.
         gameObject.SetActive(false);
+        StateMachine.instance.robotDied();
     }
 
     public void deathSFX()

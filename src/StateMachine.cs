@@ -246,7 +246,7 @@ public class StateMachine : MonoBehaviour
 
     private bool doubleE;
 
-    private string _song;
+    private string _song = "BGM";
 
     public static event Action<GameState> OnGameStateChanged;
 
@@ -748,6 +748,7 @@ public class StateMachine : MonoBehaviour
 
     public void alphaDeath()
     {
+        UpdateGameState(GameState.Victory);
     }
 
     public void triggerDeath()

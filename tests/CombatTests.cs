@@ -251,6 +251,7 @@ public class CombatTests : SceneTest
 
         boss.damage(100);
         Assert.False(boss.gameObject.activeSelf);
+        Assert.Equal(GameState.Victory, s.machine.state);
         Assert.True(GameObject.Find("BossDeath(Clone)").activeSelf);
     }
 

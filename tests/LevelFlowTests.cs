@@ -86,21 +86,24 @@ public class LevelFlowTests : SceneTest
     public void FirstDeathOffersReviveAndTheSecondEndsTheGame()
     {
         LevelScene scene = Begin(1, 2.1f);
+        Sound[] sounds = scene["Audio"].GetComponent<AudioManager>().sounds;
+        scene["Audio"].GetComponent<AudioManager>()._Play("BGM");
+        Assert.True(sounds[2].source.isPlaying);
         scene.robot.takeDamage(150);
         Engine.Step();
         Assert.False(scene.player.activeSelf);
-        scene.machine.robotDied();
         Assert.Equal(GameState.Revive, scene.machine.state);
         Assert.True(scene["revivePanel"].activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        Assert.True(scene["Audio"].GetComponent<AudioManager>().sounds[0].source.isPlaying);
+        Assert.True(sounds[0].source.isPlaying && !sounds[2].source.isPlaying);
         Assert.Equal((Color)new Color32(185, 255, 202, 255), scene["pauseButton"].GetComponent<Button>().colors.normalColor);
         scene.machine.revive();
         Assert.True(scene.player.activeSelf);
         Assert.Equal(100f, scene.robot.health);
         Assert.Equal(GameState.Battle, scene.machine.state);
         Assert.False(scene["revivePanel"].activeSelf);
-        scene.machine.robotDied();
+        scene.robot.takeDamage(100);
+        Engine.Step();
         Assert.Equal(GameState.GameOver, scene.machine.state);
         Assert.True(scene["gameOverPanel"].activeSelf);
         Assert.Equal("You killed 0/4 enemies.", scene.Text("killedText"));
@@ -121,13 +124,14 @@ public class LevelFlowTests : SceneTest
     [Fact]
     public void VignetteFadesInOnlyWhenAHitCrossesAFifthOfMaxHealth()
     {
-        var scene = new LevelScene();
+        LevelScene scene = Begin();
         var vignette = scene["LowHP"].GetComponent<UnityEngine.Rendering.Volume>();
-        scene.machine.checkHP(100, 20, 100);
+        scene.robot.takeDamage(81);
         Assert.Equal(0.3f, vignette.weight, 4);
-        scene.machine.checkHP(15, 10, 100);
+        scene.robot.takeDamage(5);
         Assert.Equal(0.3f, vignette.weight, 4);
-        scene.machine.checkHP(10, 50, 100);
+        scene.robot.revive();
+        scene.robot.takeDamage(10);
         Assert.Equal(0.27f, vignette.weight, 4);
     }
 
@@ -150,7 +154,7 @@ public class LevelFlowTests : SceneTest
         Transform spawned = scene.enemyParent.GetChild(4);
         Assert.Equal(new Vector3(6, 6, 0), spawned.position);
         Assert.Equal(EnemyState.Battle, spawned.GetComponent<EnemyStateHandler>().state);
-        scene.machine.enemyDead();
+        spawned.GetComponent<EnemyBase>().takeDamage(100);
         Assert.Equal("You killed 2/4 enemies.", scene.Text("killedText"));
         Engine.Run(1.5f);
         Assert.False(scene["switchCooldown"].activeSelf);
@@ -159,7 +163,7 @@ public class LevelFlowTests : SceneTest
         Assert.True(trigger.GetComponent<WaveTrigger>().isDead);
         Engine.Run(2.6f);
         Assert.Equal(8, scene.enemyParent.childCount);
-        scene.machine.enemyDead();
+        scene.enemies[2].GetComponent<EnemyBase>().takeDamage(100);
         Assert.Equal("You killed 4/3 enemies.", scene.Text("killedText"));
     }
 

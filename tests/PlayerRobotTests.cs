@@ -82,16 +82,19 @@ public class PlayerRobotTests : SceneTest
         Assert.False(scene.player.activeSelf);
         Assert.Equal(0f, scene.joystick.Vertical);
         Assert.Equal(Vector2.zero, scene.joystick.joystickHandle.anchoredPosition);
+        Assert.Equal(GameState.Revive, scene.machine.state);
         Sound[] sounds = scene.player.GetComponent<AudioManager>().sounds;
+        Engine.Run(2.1f); // the level is paused, so the death sounds wait
+        Assert.False(sounds[1].source.isPlaying);
+        scene["healthText"].GetComponent<Text>().text = "";
+        scene.machine.revive();
+        Assert.True(scene.player.activeSelf);
+        Assert.Equal(100f, scene.robot.health);
+        Assert.Equal("Health: 100/100", scene.Text("healthText"));
         Engine.Run(1.9f);
         Assert.False(sounds[1].source.isPlaying);
         Engine.Run(0.2f);
         Assert.True(sounds[0].source.isPlaying && sounds[1].source.isPlaying);
-        scene["healthText"].GetComponent<Text>().text = "";
-        scene.robot.revive();
-        Assert.True(scene.player.activeSelf);
-        Assert.Equal(100f, scene.robot.health);
-        Assert.Equal("Health: 100/100", scene.Text("healthText"));
         scene.robot.takeDamage(10);
         Input.SetKey(KeyCode.Z, true);
         Engine.Run(0.1f);
