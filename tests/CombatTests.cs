@@ -10,7 +10,6 @@ public class CombatTests : SceneTest
     private static LevelScene Level() { return Begin(1, 0.02f); }
 
     private static int Count(string name) => Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
-    private static float Health(GameObject enemy) => enemy.GetComponent<EnemyBase>().health;
     private static bool Playing(Component c, string sound) => c.GetComponent<AudioManager>().sounds.First(x => x.name == sound).source.isPlaying;
     private static T Get<T>(object o, string field) => (T)o.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
     private static int Shots(bool left) => Object.FindObjectsOfType<Bullet>().Count(b => b.GetComponent<Rigidbody2D>().velocity.x < 0 == left);

@@ -40,20 +40,20 @@ public class PlayerRobotTests : SceneTest
         Press(KeyCode.Alpha0);
         Assert.True(scene["controls"].activeSelf);
         Press(KeyCode.Q);
-        Assert.Equal(45f, Health(scene, 2));
-        Assert.Equal(50f, Health(scene, 3));
+        Assert.Equal(45f, Health(scene.enemies[2]));
+        Assert.Equal(50f, Health(scene.enemies[3]));
         Assert.NotNull(GameObject.Find("DashEffect(Clone)"));
         Engine.Run(1.9f);
         Assert.True(scene["controls"].activeSelf);
         Engine.Run(0.2f);
         Assert.False(scene["controls"].activeSelf);
         Press(KeyCode.LeftShift);
-        Assert.Equal(40f, Health(scene, 2));
+        Assert.Equal(40f, Health(scene.enemies[2]));
         Engine.Run(0.3f);
         scene.robot.stopMovement(true);
         Drag(scene, 0, 200);
         Engine.Step();
-        Assert.Equal(35f, Health(scene, 2));
+        Assert.Equal(35f, Health(scene.enemies[2]));
     }
 
     [Fact]
@@ -151,19 +151,19 @@ public class PlayerRobotTests : SceneTest
         scene.enemies[2].transform.position = new Vector3(1, 0, 0);
         Press(KeyCode.Q);
         Press(KeyCode.Q);
-        Assert.Equal(45f, Health(scene, 2));
+        Assert.Equal(45f, Health(scene.enemies[2]));
         Engine.Run(0.3f);
         Press(KeyCode.Q);
-        Assert.Equal(40f, Health(scene, 2));
+        Assert.Equal(40f, Health(scene.enemies[2]));
         Engine.Run(1.5f);
         scene.robot.enterWebbedMode(5);
-        Assert.Equal(35f, Health(scene, 2));
+        Assert.Equal(35f, Health(scene.enemies[2]));
         UntilTheWebHolds();
         Press(KeyCode.Q);
-        Assert.Equal(35f, Health(scene, 2));
+        Assert.Equal(35f, Health(scene.enemies[2]));
         Engine.Run(0.3f);
         Press(KeyCode.Q);
-        Assert.Equal(30f, Health(scene, 2));
+        Assert.Equal(30f, Health(scene.enemies[2]));
     }
 
     [Fact]
@@ -306,8 +306,6 @@ public class PlayerRobotTests : SceneTest
         Engine.Step();
         return scene.player.transform.position.y - y;
     }
-
-    private static float Health(LevelScene scene, int enemy) { return scene.enemies[enemy].GetComponent<EnemyBase>().health; }
 
     private static int Webs(LevelScene scene) { return scene.player.GetComponentsInChildren<Transform>().Count(t => t.name == "Web(Clone)"); }
 

@@ -37,6 +37,8 @@ public abstract class SceneTest
         return scene;
     }
 
+    protected static float Health(GameObject enemy) { return enemy.GetComponent<EnemyBase>().health; }
+
     // Sends a hit from the engine: a collision with, or a trigger entered by, that collider.
     protected static void Hit(GameObject target, Collider2D other, bool trigger = false)
     {
