@@ -199,9 +199,8 @@ public partial class AlphaBase : MonoBehaviour
 
     void directionalRaysValidation()
     {
-        // The distance is drawn from [rangeMinDR, rangeMaxDR]. It can never exceed rangeMaxDR, so
-        // this branch always passes when rangeMinDR <= rangeMaxDR.
-        float distance = Random.Range(rangeMinDR, rangeMaxDR);
+        // Only distance against rangeMaxDR is checked; rangeMinDR is not used here.
+        float distance = Vector3.Distance(player.transform.position, transform.position);
         GameObject _player = GameObject.FindGameObjectWithTag("Player");
         if(distance <= rangeMaxDR)
         {
@@ -245,7 +244,7 @@ public partial class AlphaBase : MonoBehaviour
 
     void wipeoutValidation()
     {
-        float distance = Random.Range(rangeMinW, rangeMaxW);
+        float distance = Vector3.Distance(player.transform.position, transform.position);
         if (distance <=rangeMaxW)
         {
             canAttack = true;

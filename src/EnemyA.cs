@@ -66,12 +66,12 @@ public class EnemyA : MonoBehaviour
         if(aip.velocity.x >= 0.01f) 
         {
             transform.localScale = new Vector3(1f, 1f, 1f);
-            firepoint.transform.localEulerAngles = new Vector3(0,0,aip.rotation.z);
+            firepoint.transform.localEulerAngles = new Vector3(0,0,aip.rotation.eulerAngles.z);
         }
         else if (aip.velocity.x <= -0.01f)
         {
             transform.localScale = new Vector3(-1f, 1f, 1f);
-            firepoint.transform.localEulerAngles = new Vector3(0,180,aip.rotation.z+180);
+            firepoint.transform.localEulerAngles = new Vector3(0,180,aip.rotation.eulerAngles.z+180);
         }
     }
     
@@ -95,12 +95,12 @@ public class EnemyA : MonoBehaviour
             //Shoot bullet
             float x = Random.Range(-bulletSpread, bulletSpread);
             float y = Random.Range(-bulletSpread, bulletSpread);
-            Vector2 bulletSpreadDir = new Vector2 (x + targetPos.x, y + targetPos.y);
+            Vector2 bulletSpreadDir = new Vector2 (x, y);
             Vector2 direction = ((Vector2)firepoint.transform.position - targetPos).normalized + bulletSpreadDir;
             GameObject newBullet = Instantiate(bullet, firepoint.transform.position, Quaternion.identity);
-            // The bullet is pushed along the firepoint's facing, which rotateTowards sets from the
-            // path rotation and flips with movement direction.
-            newBullet.GetComponent<Rigidbody2D>().AddForce(-firepoint.transform.right * bulletForce);
+            // direction points from the aim position back to the firepoint, so the bullet is pushed
+            // along its reverse: toward the player, off by the spread.
+            newBullet.GetComponent<Rigidbody2D>().AddForce(-direction * bulletForce);
             // The next attack becomes possible only after attackDelay, on top of the 0.5 second
             // windup.
             Invoke("enableAttack", attackDelay);

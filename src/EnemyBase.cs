@@ -144,10 +144,10 @@ public class EnemyBase : MonoBehaviour, HealthBarsystem
                     // ally is confused.
                     float rand = Random.value;
 
-                    if(rand <= 0.3f){
+                    // validPoint stays null until obstructionCheck finds a clear point; until then
+                    // the ally stays where it is.
+                    if(rand <= 0.3f && validPoint != null){
 
-                        // validPoint stays null until obstructionCheck finds a clear point, so
-                        // this needs that check to have succeeded.
                         eB.aip.destination = validPoint.position;
                         print(gameObject.name + " Assist Initiated");
 

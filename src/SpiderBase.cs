@@ -34,6 +34,7 @@ public class SpiderBase : MonoBehaviour, HealthBarsystem
 
     // Obstructions
     private bool canOC;
+    private bool checkingOC;
 
     public bool canSetERD;
 
@@ -71,10 +72,9 @@ public class SpiderBase : MonoBehaviour, HealthBarsystem
         {
             canOC = true;
 
-            // Starts a new one-second check every frame the player is within 0.75 units. Damage is
-            // applied only if the player is still within range when each one ends, so it can
-            // repeat every frame after the first second.
-            StartCoroutine(obstructionCheck());
+            // Starts a one-second check while none is running, so a player who stays within 0.75
+            // units is damaged once a second, and only if still within range when it ends.
+            if (!checkingOC) StartCoroutine(obstructionCheck());
 
             if (obstacleOC != null)
             {
@@ -122,7 +122,9 @@ public class SpiderBase : MonoBehaviour, HealthBarsystem
 
     private IEnumerator obstructionCheck()
     {
+        checkingOC = true;
         yield return new WaitForSeconds(1f);
+        checkingOC = false;
 
         if (canOC)
         {

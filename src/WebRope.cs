@@ -29,10 +29,9 @@ public class WebRope : MonoBehaviour
         else if (collision.gameObject.CompareTag("Walls"))
         {
 			Debug.Log("imm rope it wall");
-			// This changes the prefab asset itself, so every later spawn of the effect keeps this
-			// scale; a wall with x scale 2 gives a scale of (20, 10, 10).
-			this.effect.transform.localScale = new Vector3(collision.gameObject.transform.localScale.x * 10f, 10f, 10f);
-            UnityEngine.Object.Instantiate<GameObject>(this.effect, base.transform.position, Quaternion.identity);
+			// Only this spawn of the effect is scaled; a wall with x scale 2 gives a scale of
+			// (20, 10, 10).
+            UnityEngine.Object.Instantiate<GameObject>(this.effect, base.transform.position, Quaternion.identity).transform.localScale = new Vector3(collision.gameObject.transform.localScale.x * 10f, 10f, 10f);
         }
     }
 

@@ -33,7 +33,7 @@ public class CombatTests : SceneTest
         go.tag = "AlphaBase";
         AlphaBase boss = SceneBuilder.Add<AlphaBase>(go, "health", 100f, "attackDelayMin", 1f, "attackDelayMax", 1f, "attacksFrequency", new[] { 40, 70, 100 },
             "_animator", go.AddComponent<Animator>(), "_rigidbody", go.AddComponent<Rigidbody2D>(), "camera", s.camera, "acid", Engine.Prefab("Acid"),
-            "deathEffect", Engine.Prefab("BossDeath"), "rangeMaxRD", 5f, "rdSpeed", 100f, "raysNo", 8, "raysObject", Engine.Prefab("Ray"),
+            "deathEffect", Engine.Prefab("BossDeath"), "rangeMaxRD", 5f, "rangeMaxDR", 10f, "rangeMaxW", 10f, "rdSpeed", 100f, "raysNo", 8, "raysObject", Engine.Prefab("Ray"),
             "launcher", s.Make("Launcher", go.transform).transform, "bullet", Engine.Prefab("BossShot"), "rangeMinT", 3f,
             "sprites", s.Make("Sprites", go.transform), "tInitiateVFX", Engine.Prefab("TIn"), "tExitVFX", Engine.Prefab("TOut"),
             "illusionLevel", 2, "pointsParent", new[] { At(s.Make("SparkPoint"), 0, 5).transform }, "assistEnemy", Engine.Prefab("Spark"), "delay", 4f);
@@ -101,7 +101,8 @@ public class CombatTests : SceneTest
         wall.tag = "Walls";
         wall.transform.localScale = new Vector3(2, 1, 1);
         Hit(web, wall.AddComponent<BoxCollider2D>());
-        Assert.True(webHit.transform.localScale == new Vector3(20, 10, 10));
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "WebHit(Clone)" && t.localScale == new Vector3(20, 10, 10));
+        Assert.True(webHit.transform.localScale == Vector3.one); // later spawns keep the prefab's size
 
         GameObject shot = s.Make("AlphaShot"), stray = s.Make("Stray");
         stray.AddComponent<AlphaProjectile>();
@@ -128,11 +129,14 @@ public class CombatTests : SceneTest
     public void EnemiesBlastShootAndAimAtThePlayer()
     {
         LevelScene s = Level();
+        At(s.player, 0, 1);
         Engine.Run(1.9f);
         Assert.Equal(0, Shots(true) + Shots(false));
         Engine.Run(3.2f);
         Assert.Equal(3, Shots(true)); // EnemyA: its 2 rounds, then one more after reloading
-        Vector2 aim = new Vector2(4, -2).normalized;
+        Vector2 aimA = new Vector2(-4, -1).normalized;
+        Assert.Equal(3, Object.FindObjectsOfType<Bullet>().Count(b => Vector2.Dot(b.GetComponent<Rigidbody2D>().velocity.normalized, aimA) > 0.999f));
+        Vector2 aim = new Vector2(4, -1).normalized;
         Assert.True(Vector2.Dot(s.enemies[3].transform.right, aim) > 0.999f);
         Assert.Contains(Object.FindObjectsOfType<Rigidbody2D>(), r => (r.velocity - 5 * aim).magnitude < 1e-3f);
 
@@ -142,6 +146,9 @@ public class CombatTests : SceneTest
         Engine.Run(0.6f);
         Assert.True(bomber == null);
         Assert.True(s.robot.health == 80f && s.player.GetComponent<Rigidbody2D>().velocity.x < 0);
+        s.enemies[2].GetComponent<AIPath>().destination = new Vector3(10, 2, 0);
+        Engine.Step();
+        Assert.Equal(270f, s.enemies[2].transform.GetChild(3).localEulerAngles.z, 2); // EnemyA's firepoint turns with its path
     }
 
     [Fact]
@@ -169,8 +176,8 @@ public class CombatTests : SceneTest
         SpiderBase spider = Spider(s);
         Engine.Run(0.9f);
         Assert.Equal(100f, s.robot.health);
-        Engine.Run(0.14f);
-        Assert.True(s.robot.health < 100f);
+        Engine.Run(0.3f);
+        Assert.Equal(85f, s.robot.health); // one check a second, not one a frame
         Assert.True(GameObject.Find("Acid(Clone)").transform.position == s.player.transform.position);
         spider.damage(100);
         Assert.True(Playing(spider, "Die"));
@@ -322,6 +329,9 @@ public class CombatTests : SceneTest
         s.enemies[0].SetActive(true);
         Engine.Run(0.6f);
         Assert.Null(Get<Transform>(enemy, "validPoint"));
+        Random.InitState(1); // 0.25, but with no clear point the ally stays
+        enemy.assist();
+        Assert.True(float.IsInfinity(s.enemies[2].GetComponent<AIPath>().destination.x));
         rock.SetActive(false);
         Engine.Run(0.5f);
         Assert.Equal("AssistPoint", Get<Transform>(enemy, "validPoint").name);
