@@ -326,10 +326,11 @@ public class StateMachine : MonoBehaviour
             onGameStateChanged(_newState);
         }
         // Leaving Home for the first time runs homeFunction, which itself calls
-        // UpdateGameState(Setup), so that nested call runs before the rest of this call.
+        // UpdateGameState(Setup); that nested call does the setup, so this call ends there.
         if (state != GameState.Home && homeCamera.activeSelf)
         {
             homeFunction();
+            return;
         }
         if (state == GameState.Home)
         {
@@ -435,6 +436,7 @@ public class StateMachine : MonoBehaviour
                 switch (UnityEngine.Random.Range(1, 3))
                 {
                     case 1:
+                    case 2:
                         enemies[2].SetActive(true);
                         enemies[3].SetActive(true);
                         break;
@@ -761,7 +763,7 @@ public class StateMachine : MonoBehaviour
     {
         // Low health means at or below a fifth of max, e.g. 20 of 100. The vignette only fades in
         // when this hit crosses the threshold, since prevhp was still above it.
-        bool flag = prevhp < maxhp / 5f;
+        bool flag = prevhp <= maxhp / 5f;
         if (hp <= maxhp / 5f)
         {
             if (!flag && lowhpV.weight < 1f)

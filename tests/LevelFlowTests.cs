@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,6 +12,9 @@ public class LevelFlowTests : SceneTest
     {
         var scene = new LevelScene(1);
         Engine.Step();
+        int battles = 0;
+        Action<GameState> count = state => battles += state == GameState.Battle ? 1 : 0;
+        StateMachine.OnGameStateChanged += count;
         scene.machine.UpdateGameState(GameState.Setup);
         Assert.False(scene["homeCamera"].activeSelf);
         Assert.Equal(1f, Time.timeScale);
@@ -20,20 +24,29 @@ public class LevelFlowTests : SceneTest
         Engine.Run(1.9f);
         Assert.Equal(GameState.Setup, scene.machine.state);
         Engine.Run(0.2f);
+        StateMachine.OnGameStateChanged -= count;
         Assert.Equal(GameState.Battle, scene.machine.state);
+        Assert.Equal(1, battles); // the setup runs once, not again after homeFunction's own
         Assert.Equal(EnemyState.Battle, scene.enemies[2].GetComponent<EnemyStateHandler>().state);
         Assert.True(scene.enemies[2].GetComponent<EnemyA>().aware);
         Assert.True(scene.joystick.gameObject.activeSelf);
     }
 
     [Fact]
-    public void LevelZeroUsesTheFirstPairAndLevelTwoOpensTheTutorial()
+    public void LevelZeroUsesTheFirstPairAnAlphaLevelOneItsPairAndLevelTwoOpensTheTutorial()
     {
         var zero = new LevelScene(0);
         Engine.Step();
         zero.machine.UpdateGameState(GameState.Setup);
         Assert.True(zero.enemies[0].activeSelf && zero.enemies[1].activeSelf);
         Assert.False(zero["primaryR"].activeSelf);
+        Engine.Reset();
+        var alpha = new LevelScene(1);
+        alpha.machine.alphaLevel = true;
+        Engine.Step();
+        UnityEngine.Random.InitState(2); // the random pick is 2
+        alpha.machine.UpdateGameState(GameState.Setup);
+        Assert.True(alpha.enemies[2].activeSelf && alpha.enemies[3].activeSelf);
         Engine.Reset();
         LevelScene two = Begin(2, 2.1f);
         Assert.Equal(GameState.Tutorial, two.machine.state);
