@@ -179,6 +179,7 @@ public class PlayerBase : MonoBehaviour, HealthBarsystem
     private void allowMovement()
     {
         canMove = true;
+        _joystick.allowTouch();
     }
 
     private void FixedUpdate()
@@ -207,20 +208,20 @@ public class PlayerBase : MonoBehaviour, HealthBarsystem
             // Each webbed step moves once at half speed and then freezes input for one second, so
             // webbed movement comes in short hops.
             _rigidbody.MovePosition(_rigidbody.position + (Vector2)(movement * halfSpeed * Time.fixedDeltaTime));
-            stopMovement();
+            stopMovement(false);
             Invoke("allowMovement", 1);
 
         }
     }
 
-    public void enterWebbedMode(float _damage)
+    public void enterWebbedMode(float _duration)
     {
         stopMovement();
-        StartCoroutine(webbed(_damage));
+        StartCoroutine(webbed(_duration));
     }
 
     //Apply webbed mode
-    IEnumerator webbed(float _damage)
+    IEnumerator webbed(float _duration)
     {
         _dash();
         _web = Instantiate(web, transform.position, Quaternion.identity, transform);
@@ -229,9 +230,8 @@ public class PlayerBase : MonoBehaviour, HealthBarsystem
         webbedMode = true;
         // Webbed movement uses half of the normal speed, recomputed each time the web takes hold.
         halfSpeed = speed / 2;
-        // Reuses the Update timer field as the webbed duration, so the time spent webbed is
-        // whatever that timer holds when this line runs.
-        yield return new WaitForSeconds(timer);
+        // The web holds for the duration it was given.
+        yield return new WaitForSeconds(_duration);
         webbedMode = false;
         _web.SetActive(false);
         _webEffect.SetActive(false);

@@ -113,8 +113,9 @@ public class PlayerH : MonoBehaviour
                    
                 }
                 canShoot = false;
-                // The magazine decrements as the next shot is armed; with an empty magazine the
-                // reserve count is reduced instead.
+                // A shot disarms the charge; the next one is armed here with a round from the
+                // magazine, or with an empty magazine the reserve count is reduced instead.
+                canCharge = false;
                 if (_ammo > 0)
                 {
                     canCharge = true;
@@ -127,9 +128,6 @@ public class PlayerH : MonoBehaviour
                 resetShoot();
             }
         }
-        // Runs on every call, fired or not, so charging stops on release and must be re-armed
-        // before _charge adds anything.
-        canCharge = false;
     }
     /// <summary>
     /// Sets the camera noise gain to maximum, then eases it linearly to minimum over timer seconds

@@ -52,8 +52,8 @@ public class PlayerS : MonoBehaviour
     public void shoot()
     {
         Vector2 shootDirection = firepoint.transform.position - transform.position;
-            // Fires only with a round loaded; an empty magazine instead takes one from the reserve
-            // count and fires nothing.
+            // Fires only with a round loaded; an empty magazine instead takes one round from the
+            // reserve into the magazine and fires nothing.
             if (_ammo >= 1 )
             {
                 if (bulletSpread > 0)
@@ -77,9 +77,10 @@ public class PlayerS : MonoBehaviour
                 
                     _ammo -= 1;
             }
-            else
+            else if (maxAmmo > 0)
             {
                maxAmmo -= 1;
+               _ammo += 1;
             }
         
     }

@@ -51,12 +51,12 @@ public class PlayerSH : MonoBehaviour
 
         Vector2 shootDirection = firepoint.transform.position - transform.position;
 
-        // Once spread exceeds minAngle it is overwritten by angleIncreament, which is never
-        // assigned elsewhere, so it starts at zero.
+        // While spread exceeds minAngle, angleIncreament keeps the spread it had; the spread
+        // itself only narrows below.
         if (bulletSpread > minAngle)
         {
-            bulletSpread =  angleIncreament;
             angleIncreament = bulletSpread;
+            bulletSpread =  angleIncreament;
             
 
         }
@@ -88,9 +88,11 @@ public class PlayerSH : MonoBehaviour
 
         }
 
-        else
+        else if (maxAmmo > 0)
         {
+            // An empty magazine takes one round from the reserve instead of firing.
             maxAmmo -= 1;
+            _ammo += 1;
         }
         
         // Every call narrows the spread by 0.01, even with no round fired; it can go below zero,

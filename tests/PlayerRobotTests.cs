@@ -67,7 +67,14 @@ public class PlayerRobotTests : SceneTest
         UntilTheWebHolds();
         Assert.Equal(2, Webs(scene));
         Assert.Equal(0.05f, StepDistance(scene), 3);
+        Drag(scene, 0, 50);
+        Assert.Equal(0f, StepDistance(scene)); // each hop freezes the stick for a second
+        Engine.Run(1f);
+        Drag(scene, 0, 50);
+        Assert.Equal(0.05f, StepDistance(scene), 3);
+        Engine.Run(4f); // the web holds for the 5 s it was given
         Assert.Equal(0, Webs(scene));
+        Drag(scene, 0, 50);
         Assert.Equal(0.1f, StepDistance(scene), 3);
     }
 
@@ -132,8 +139,8 @@ public class PlayerRobotTests : SceneTest
         Engine.Step();
         int before = Shots().Length;
         shotgun.shoot();
-        // A spread above minAngle collapses to zero, so both shots fly straight.
-        Assert.Equal(new[] { new Vector2(0, 10), new Vector2(0, 10) }, Shots().Skip(before).Select(s => s.velocity));
+        // A spread above minAngle stays, so both shots are skewed.
+        Assert.All(Shots().Skip(before), s => Assert.NotEqual(0f, s.velocity.x));
         Assert.Equal(4, shotgun._ammo);
 
         var cannon = Weapon<PlayerH>(scene, "bullet", scene.bullet, "maxCharge", 10f, "chargeFactor", 10f);
@@ -156,7 +163,7 @@ public class PlayerRobotTests : SceneTest
         Press(KeyCode.Q);
         Assert.Equal(40f, Health(scene.enemies[2]));
         Engine.Run(1.5f);
-        scene.robot.enterWebbedMode(5);
+        scene.robot.enterWebbedMode(0.2f);
         Assert.Equal(35f, Health(scene.enemies[2]));
         UntilTheWebHolds();
         Press(KeyCode.Q);
@@ -180,6 +187,10 @@ public class PlayerRobotTests : SceneTest
         float health = scene.robot.health;
         Assert.Equal(0.05f, StepDistance(scene), 3);
         Assert.Equal(health, scene.robot.health);
+        Input.SetKey(KeyCode.Z, false);
+        Engine.Run(5f);
+        Drag(scene, 0, 50);
+        Input.SetKey(KeyCode.Z, true);
         Assert.Equal(0.2f, StepDistance(scene), 3);
         Assert.Equal(health + 1, scene.robot.health);
     }
@@ -206,14 +217,14 @@ public class PlayerRobotTests : SceneTest
         int before = Shots().Length;
         Charge(cannon, 9);
         cannon.shoot();
-        Assert.Equal(before, Shots().Length);
-        Assert.Equal(4, cannon._ammo);
-        // The release disarms the charge until the next frame re-arms it for a round.
-        Charge(cannon, 5);
         Engine.Step();
-        Charge(cannon, 3);
+        Assert.Equal(before, Shots().Length);
+        Assert.Equal(4, cannon._ammo); // the weak release spends no round
+        Charge(cannon, 2);
         cannon.shoot();
-        Near(new Vector3(0, 24, 0), LastShot().velocity);
+        Near(new Vector3(0, 22, 0), LastShot().velocity);
+        Engine.Step();
+        Assert.Equal(3, cannon._ammo); // one round a shot
     }
 
     [Fact]
@@ -229,10 +240,12 @@ public class PlayerRobotTests : SceneTest
         Assert.Equal(10f, skewed.y - skewed.x, 3);
         shotgun.shoot();
         Assert.Equal(new Vector2(0, 10), Shots()[Shots().Length - 2].velocity);
+        for (int i = 0; i < 4; i++) shotgun.shoot(); // the last press, on an empty magazine, loads a round
+        Assert.Equal((1, 9), (shotgun._ammo, shotgun.maxAmmo));
     }
 
     [Fact]
-    public void PlayerSSpreadSkewsAShotAlongTheDiagonalAndAnEmptyMagazineTakesFromTheReserveWithoutFiring()
+    public void PlayerSSpreadSkewsAShotAlongTheDiagonalAndAnEmptyMagazineLoadsARoundFromTheReserve()
     {
         var scene = Begin();
         Engine.Set(scene.weapon, "bulletSpread", 0.5f);
@@ -245,10 +258,13 @@ public class PlayerRobotTests : SceneTest
         int before = Shots().Length;
         scene.weapon.shoot();
         Assert.Equal(before, Shots().Length);
-        Assert.Equal(0, scene.weapon._ammo);
-        Assert.Equal(23, scene.weapon.maxAmmo);
+        Assert.Equal((1, 23), (scene.weapon._ammo, scene.weapon.maxAmmo));
         Engine.Step();
         Assert.Equal("/35", scene.Text("totalAmmoText"));
+        scene.weapon.shoot();
+        scene.weapon.maxAmmo = 0;
+        scene.weapon.shoot();
+        Assert.Equal((before + 1, 0, 0), (Shots().Length, scene.weapon._ammo, scene.weapon.maxAmmo));
     }
 
     [Fact]
@@ -276,7 +292,7 @@ public class PlayerRobotTests : SceneTest
             "firepoint", muzzle, "camera", scene.camera, "ammoText", scene.MakeText(name + "Ammo"), "totalAmmoText", scene.MakeText(name + "Total") }).ToArray());
     }
 
-    // The web holds 1 s after the hit, for as long as the Update timer reads: one frame once it cycles.
+    // The web holds 1 s after the hit, for the duration it was given.
     private static void UntilTheWebHolds()
     {
         Engine.Run(1f);
