@@ -76,8 +76,9 @@ public class SaveSystem : MonoBehaviour
             if (data.equippedC < resources.boughtC.Count)
                 resources.equippedC = resources.boughtC[data.equippedC];
             resources.currency = data.currency;
-            // The equipped robot is appended again, so boughtC can contain it twice after loading.
-            resources.boughtC.Add(resources.equippedC);
+            // The equipped robot is appended only when the saved list lacks it.
+            if (!resources.boughtC.Contains(resources.equippedC))
+                resources.boughtC.Add(resources.equippedC);
             resources.levelData = data.levelData;
             resources.trialReset = data.trialReset;
             resources.exitTime = data.exitTime;

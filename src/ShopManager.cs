@@ -272,7 +272,9 @@ public class ShopManager : MonoBehaviour
 
     public void equipS()
     {
-        ResourceManager.instance.equippedC.secondaryEquipped = false;
+        // Clears the flag on the old secondary, so only one robot carries secondaryEquipped.
+        foreach (PlayerSO character in characters)
+            character.secondaryEquipped = false;
         ResourceManager.instance.equippedC = characters[index];
         characters[index].secondaryEquipped = true;
         ResourceManager.instance.saveData();

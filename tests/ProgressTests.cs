@@ -150,8 +150,8 @@ public class ProgressTests : SceneTest
         scene = Restart();
         ResourceManager resources = scene.resources;
         Assert.Equal(150, resources.currency);
-        // The equipped robot is appended once more on loading, as SaveSystem describes.
-        Assert.Equal(new[] { scene.robots[0], scene.robots[1], scene.robots[1] }, resources.boughtC);
+        // The equipped robot is in the saved list, so loading doesn't append it again.
+        Assert.Equal(new[] { scene.robots[0], scene.robots[1] }, resources.boughtC);
         Assert.Same(scene.robots[1], resources.equippedC);
         Challenge challenge = resources.levelData[0].challenges[0];
         Assert.Equal((3, 1, 50), (challenge.challenge, challenge.completion, challenge.reward));
@@ -281,6 +281,9 @@ public class ProgressTests : SceneTest
         scene.shop.equip();
         Assert.Same(scene.robots[0], scene.resources.equippedC);
         Assert.False(scene.robots[1].equipped);
+        Browse(scene, -1);
+        scene.shop.equip(); // the new secondary takes the mark from the old one
+        Assert.True(scene.robots[0].secondaryEquipped && !scene.robots[1].secondaryEquipped);
     }
 
     [Fact]
