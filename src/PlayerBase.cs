@@ -178,8 +178,7 @@ public class PlayerBase : MonoBehaviour, HealthBarsystem
     
     private void allowMovement()
     {
-        canMove = true;
-        _joystick.allowTouch();
+        stopMovement(true);
     }
 
     private void FixedUpdate()
